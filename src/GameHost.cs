@@ -92,7 +92,7 @@ internal unsafe abstract class GameHost : IDisposable
         {
             string rootPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             if (Platform.IsMacOS()) rootPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            if (Platform.IsLinux()) rootPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            if (Platform.IsLinux()) rootPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
             string gameDir = Path.Combine(rootPath, StringLookup.Get(-100650976));
             if (!Directory.Exists(gameDir))
                 Directory.CreateDirectory(gameDir);
@@ -442,7 +442,7 @@ internal unsafe abstract class GameHost : IDisposable
                 if (fadeIn > 0)
                 {
                     // Fades from black over about 34 frames, losing 0.03 alpha per frame.
-                    Renderer.FromRect(new Rect(0, 0, 1024, 768), Colors.Black.WithAlpha((float)fadeIn)).Draw();
+                    Renderer.FromRect(new Rect(0, 0, Config.Resolution.X, Config.Resolution.Y), Colors.Black.WithAlpha((float)fadeIn)).Draw();
                     fadeIn -= 0.03;
                 }
 
@@ -873,6 +873,7 @@ internal unsafe abstract class GameHost : IDisposable
 
     public static void ShowMessage(string msg, object[] args)
     {
+        File.AppendAllText(Path.Combine(GetLogDirectory(), "log.txt"), string.Format(msg, args) + Environment.NewLine);
     }
 
     public static void WriteDesktopReport(string msg, object[] args)

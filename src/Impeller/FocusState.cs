@@ -1,0 +1,8 @@
+namespace Impeller
+{
+    internal enum FocusState
+    {
+        Up,
+        Down
+    }
+}

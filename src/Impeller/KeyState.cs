@@ -1,0 +1,8 @@
+namespace Impeller
+{
+    internal enum KeyState
+    {
+        Down,
+        Up
+    }
+}

@@ -1,0 +1,9 @@
+namespace Impeller
+{
+    internal enum PointerEvent
+    {
+        Left,
+        Middle,
+        Right
+    }
+}
