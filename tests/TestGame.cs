@@ -91,21 +91,36 @@ internal sealed class TestGame : GameHost
     [DllImport("libSDL2-2.0.so.0")]
     public static extern IntPtr SDL_GL_GetCurrentWindow();
 
-    [DllImport("libGL.so.1")]
-    private static extern void glReadBuffer(int mode);
+    [DllImport("libSDL2-2.0.so.0")]
+    private static extern void SDL_GetWindowPosition(IntPtr window, out int x, out int y);
 
-    [DllImport("libGL.so.1")]
-    private static extern void glReadPixels(int x, int y, int width, int height, int format, int type, byte[] pixels);
+    [DllImport("libX11.so.6")]
+    private static extern IntPtr XOpenDisplay(IntPtr name);
+
+    [DllImport("libX11.so.6")]
+    private static extern IntPtr XDefaultRootWindow(IntPtr display);
+
+    [DllImport("libX11.so.6")]
+    private static extern IntPtr XGetImage(IntPtr display, IntPtr drawable, int x, int y, uint width, uint height, ulong planes, int format);
+
+    [DllImport("libX11.so.6")]
+    private static extern ulong XGetPixel(IntPtr image, int x, int y);
+
+    [DllImport("libX11.so.6")]
+    private static extern int XDestroyImage(IntPtr image);
+
+    private static IntPtr display;
 
     /// <summary>
-    /// The RGB of the last frame shown in the window, at x, y from the window's top left.
+    /// The RGB that the screen shows at x, y from the window's top left.
     /// </summary>
     public static (int, int, int) Shown(int x, int y)
     {
-        SDL_GetWindowSize(SDL_GL_GetCurrentWindow(), out int width, out int height);
-        byte[] pixel = new byte[4];
-        glReadBuffer(0x0404);
-        glReadPixels(x, height - 1 - y, 1, 1, 0x1908, 0x1401, pixel);
-        return (pixel[0], pixel[1], pixel[2]);
+        if (display == IntPtr.Zero) { display = XOpenDisplay(IntPtr.Zero); }
+        SDL_GetWindowPosition(SDL_GL_GetCurrentWindow(), out int left, out int top);
+        IntPtr image = XGetImage(display, XDefaultRootWindow(display), left + x, top + y, 1, 1, ulong.MaxValue, 2);
+        ulong pixel = XGetPixel(image, 0, 0);
+        XDestroyImage(image);
+        return ((int)(pixel >> 16) & 255, (int)(pixel >> 8) & 255, (int)pixel & 255);
     }
 }
