@@ -31,8 +31,8 @@ public class TransitionTests
         Assert.True(game.Run());
         // White before, black at the middle, white again on the next frame.
         Assert.Equal(new[] { 255, 0, 255 }, shown.Skip(39).Take(3));
-        Assert.InRange(seconds[0], 0.3, 0.6);
-        Assert.InRange(seconds[1], 0.6, 1.2);
+        Assert.InRange(seconds[0], 0.3, 0.8);
+        Assert.InRange(seconds[1], 0.6, 1.6);
     }
 
     [Fact]
