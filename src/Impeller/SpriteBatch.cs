@@ -67,7 +67,6 @@ namespace Impeller
                 Gl.Enable(Gl.Texture2D);
                 GameHost.drawCalls++;
             }
-            sprites.Clear();
         }
 
         private static void Emit(Sprite sprite)
