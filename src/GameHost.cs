@@ -716,7 +716,7 @@ internal unsafe abstract class GameHost : IDisposable
                     break;
                 case Sdl.EventType.MouseWheel:
                     if (sdlEvent.Wheel.Y > 0) { OnFocusChanged(FocusState.Up); }
-                    else { OnFocusChanged(FocusState.Down); }
+                    else if (sdlEvent.Wheel.Y < 0) { OnFocusChanged(FocusState.Down); }
                     break;
                 case Sdl.EventType.MouseButtonUp:
                     if (!skip)
@@ -784,11 +784,11 @@ internal unsafe abstract class GameHost : IDisposable
                     {
                         case Sdl.WindowEventId.Leave:
                         case Sdl.WindowEventId.FocusLost:
-                            cursorStale = false;
+                            cursorStale = true;
                             break;
                         case Sdl.WindowEventId.Enter:
                         case Sdl.WindowEventId.FocusGained:
-                            cursorStale = true;
+                            cursorStale = false;
                             break;
                         default:
                             break;
