@@ -45,7 +45,7 @@ internal unsafe abstract class GameHost : IDisposable
     private static extern bool SetProcessDPIAware();
 
     private bool running = true;
-    private Optional<GameScreen> screen = (Optional<GameScreen>)None.Value;
+    private Optional<GameScreen> screen = None.Value;
     private LinkedList<int> frameTimes = new LinkedList<int>();
     private double lastVideoFrame = double.NegativeInfinity;
     private double fadeIn = 1d;
@@ -497,7 +497,7 @@ internal unsafe abstract class GameHost : IDisposable
         double duration = transition.Value().GetOutDuration();
         currentTicks = (int)Sdl.GetTicks();
         for (; counter < duration; counter += StepTransition(0.5 * counter / duration + 0.5)) { }
-        transition = (Optional<Transition>)None.Value;
+        transition = None.Value;
         // Ticks are reset so the next frame's delta does not include the whole transition.
         currentTicks = (int)Sdl.GetTicks();
         OnTransitionComplete();
@@ -549,13 +549,13 @@ internal unsafe abstract class GameHost : IDisposable
         scene.Draw(0f);
         target.Unbind();
         GameScreen captured = new GameScreen(GetDataDirectory(), DesignResolution, WindowedResolution, GameAreaOffset, 30, target.GetTexture());
-        screen = (Optional<GameScreen>)captured;
+        screen = captured;
         return captured;
     }
 
     public void ClearCurrentScreen()
     {
-        screen = (Optional<GameScreen>)None.Value;
+        screen = None.Value;
     }
 
     public virtual void OnStopRequested()
@@ -642,7 +642,7 @@ internal unsafe abstract class GameHost : IDisposable
         Gl.LoadIdentity();
         // Top-left origin projection in design units, matching the viewport scaling set just
         // after.
-        Gl.Ortho(0.0, (double)Config.Resolution.X, (double)Config.Resolution.Y, 0.0, -1.0, 1.0);
+        Gl.Ortho(0.0, Config.Resolution.X, Config.Resolution.Y, 0.0, -1.0, 1.0);
         Gl.MatrixMode(5888);
         Gl.LoadIdentity();
         SetViewport(Config.Resolution, Config.Fullscreen, Config.KeepAspect, Config.DesktopFullscreen);
@@ -675,19 +675,18 @@ internal unsafe abstract class GameHost : IDisposable
     /// <summary>
     /// SDL numbers buttons 1, 2, 3 as left, middle, right; other buttons are ignored.
     /// </summary>
-    private Optional<PointerEvent> MapMouseButton(byte keyCode)
+    private Optional<PointerEvent> MapMouseButton(byte button)
     {
-        uint button = keyCode;
         switch (button)
         {
             case 1:
-                return (Optional<PointerEvent>)PointerEvent.Left;
+                return PointerEvent.Left;
             case 2:
-                return (Optional<PointerEvent>)PointerEvent.Middle;
+                return PointerEvent.Middle;
             case 3:
-                return (Optional<PointerEvent>)PointerEvent.Right;
+                return PointerEvent.Right;
             default:
-                return (Optional<PointerEvent>)None.Value;
+                return None.Value;
         }
     }
 
