@@ -633,7 +633,7 @@ internal unsafe abstract class GameHost : IDisposable
         }
 
         Gl.ClearColor(0f, 0f, 0f, 0f);
-        Gl.Enable(3553);
+        Gl.Enable(Gl.Texture2D);
         Gl.BlendFunc(770, 771);
         Gl.Enable(3042);
         Gl.Disable(2896);
