@@ -360,7 +360,7 @@ internal unsafe abstract class GameHost : IDisposable
                 OnLoad();
                 Assets.Load();
                 RunIntro();
-                OnLoopEnd();
+                OnIntroComplete();
                 totalTicks = 0;
                 startTicks = (int)Sdl.GetTicks();
                 currentTicks = startTicks;
@@ -714,8 +714,8 @@ internal unsafe abstract class GameHost : IDisposable
                     }
                     break;
                 case Sdl.EventType.MouseWheel:
-                    if (sdlEvent.Wheel.Y > 0) { OnFocusChanged(FocusState.Up); }
-                    else if (sdlEvent.Wheel.Y < 0) { OnFocusChanged(FocusState.Down); }
+                    if (sdlEvent.Wheel.Y > 0) { OnMouseWheel(FocusState.Up); }
+                    else if (sdlEvent.Wheel.Y < 0) { OnMouseWheel(FocusState.Down); }
                     break;
                 case Sdl.EventType.MouseButtonUp:
                     if (!skip)
@@ -737,7 +737,7 @@ internal unsafe abstract class GameHost : IDisposable
                         // may be larger than the design resolution.
                         camera.MousePosition = camera.MousePosition * Config.Resolution / windowSize;
                     }
-                    OnResize(new Vector2i(sdlEvent.Motion.XRel, sdlEvent.Motion.YRel));
+                    OnMouseMove(new Vector2i(sdlEvent.Motion.XRel, sdlEvent.Motion.YRel));
                     mouseMoved = true;
                     cursorStale = false;
                     break;
@@ -745,7 +745,7 @@ internal unsafe abstract class GameHost : IDisposable
                     if (!skip)
                     {
                         keyboard.SetKey((Keys)sdlEvent.Key.Keysym.Sym, KeyState.Down);
-                        OnKeyStateChanged((Keys)sdlEvent.Key.Keysym.Sym, sdlEvent.Key.Repeat != 0);
+                        OnKeyDown((Keys)sdlEvent.Key.Keysym.Sym, sdlEvent.Key.Repeat != 0);
                     }
                     break;
                 case Sdl.EventType.TextInput:
@@ -800,7 +800,7 @@ internal unsafe abstract class GameHost : IDisposable
         // Sent with zero when no motion arrived, so handlers see the pointer stopping.
         if (!mouseMoved)
         {
-            OnResize(Vector2i.Zero);
+            OnMouseMove(Vector2i.Zero);
         }
     }
 
@@ -808,7 +808,7 @@ internal unsafe abstract class GameHost : IDisposable
     {
     }
 
-    protected virtual void OnLoopEnd()
+    protected virtual void OnIntroComplete()
     {
     }
 
@@ -828,15 +828,15 @@ internal unsafe abstract class GameHost : IDisposable
     {
     }
 
-    protected virtual void OnFocusChanged(FocusState state)
+    protected virtual void OnMouseWheel(FocusState direction)
     {
     }
 
-    protected virtual void OnResize(Vector2i delta)
+    protected virtual void OnMouseMove(Vector2i delta)
     {
     }
 
-    protected virtual void OnKeyStateChanged(Keys key, bool repeat)
+    protected virtual void OnKeyDown(Keys key, bool repeat)
     {
     }
 

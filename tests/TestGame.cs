@@ -63,14 +63,14 @@ internal sealed class TestGame : GameHost
 
     protected override void OnMouseUp(PointerEvent button) { Calls.Add("up " + button); }
 
-    protected override void OnFocusChanged(FocusState state) { Calls.Add("wheel " + state); }
+    protected override void OnMouseWheel(FocusState direction) { Calls.Add("wheel " + direction); }
 
-    protected override void OnResize(Vector2i delta)
+    protected override void OnMouseMove(Vector2i delta)
     {
         if (delta.X != 0 || delta.Y != 0) { Calls.Add("move " + delta.X + "," + delta.Y); }
     }
 
-    protected override void OnKeyStateChanged(Keys key, bool repeat) { Calls.Add("key " + key + " " + repeat); }
+    protected override void OnKeyDown(Keys key, bool repeat) { Calls.Add("key " + key + " " + repeat); }
 
     protected override void OnKeyUp(Keys key) { Calls.Add("keyup " + key); }
 
