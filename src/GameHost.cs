@@ -648,11 +648,11 @@ internal unsafe abstract class GameHost : IDisposable
         SetViewport(Config.Resolution, Config.Fullscreen, Config.KeepAspect, Config.DesktopFullscreen);
 
         int frequency = 22050;
-        ushort audiobuff = Sdl.AudioS16Sys;
+        ushort audioFormat = Sdl.AudioS16Sys;
         int channels = 2;
         int chunksize = 512;
         // Audio failure is not fatal; the game continues with sound disabled.
-        if (AudioDevice.Open(frequency, audiobuff, channels, chunksize) < 0)
+        if (AudioDevice.Open(frequency, audioFormat, channels, chunksize) < 0)
         {
             Sound.Enabled = false;
         }
