@@ -113,7 +113,7 @@ internal unsafe abstract class GameHost : IDisposable
                 Directory.CreateDirectory(logDirectory);
                 // Without this pause, files written immediately after creation could fail on some
                 // systems.
-                Thread.Sleep(100); // wait for Directory.CreateDirectory to take.
+                Thread.Sleep(100);
             }
         }
         return logDirectory;
@@ -161,7 +161,6 @@ internal unsafe abstract class GameHost : IDisposable
                 // 1920x1080 desktop may pick 1280x720. If none matches, the desktop size stays.
                 if (keepAspect)
                 {
-                    // Find the narrowest display mode which keeps the desktop aspect.
                     float userAspect = (float)windowSize.X / windowSize.Y;
                     int modeCount = Sdl.GetNumDisplayModes(0);
                     for (int i = 0; i < modeCount; i++)
@@ -608,7 +607,6 @@ internal unsafe abstract class GameHost : IDisposable
         }
         Sdl.SetHint(StringLookup.Get(-100647356), StringLookup.Get(-100647379));
 
-        // Retrieve the desktop resolution the first time we go through setup.
         Sdl.DisplayMode display;
         // The desktop resolution is read only once, before any fullscreen mode change could alter
         // what the display reports.
